@@ -1,0 +1,10 @@
+using Umbraco.Cms.Core.PropertyEditors;
+
+namespace DormeTix.PropertyEditors.Editors.Dropdown;
+
+[DataEditor(
+    "DormeTix.Dropdown",
+    ValueType = "STRING",
+    ValueEditorIsReusable = true)]
+public class DropdownDataEditor(IDataValueEditorFactory dataValueEditorFactory)
+    : DataEditor(dataValueEditorFactory);

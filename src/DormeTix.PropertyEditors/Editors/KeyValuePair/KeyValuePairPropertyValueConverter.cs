@@ -1,0 +1,54 @@
+using Microsoft.Extensions.Logging;
+using Newtonsoft.Json;
+using Umbraco.Cms.Core.Composing;
+using Umbraco.Cms.Core.Models.PublishedContent;
+using Umbraco.Cms.Core.PropertyEditors;
+
+namespace DormeTix.PropertyEditors.Editors.KeyValuePair;
+
+public class KeyValuePairPropertyValueConverter : IPropertyValueConverter, IDiscoverable
+{
+    private ILogger<KeyValuePairPropertyValueConverter> _logger;
+
+    public KeyValuePairPropertyValueConverter(ILogger<KeyValuePairPropertyValueConverter> logger)
+    {
+        _logger = logger;
+    }
+
+    public bool IsConverter(IPublishedPropertyType propertyType)
+        => propertyType.EditorAlias.Equals("DormeTix.KeyValuePair");
+
+    public Type GetPropertyValueType(IPublishedPropertyType propertyType)
+        => typeof(List<Models.KeyValuePair>);
+
+    public bool? IsValue(object? value, PropertyValueLevel level) => true;
+    public PropertyCacheLevel GetPropertyCacheLevel(IPublishedPropertyType propertyType) =>
+        PropertyCacheLevel.Element;
+
+    public object? ConvertSourceToIntermediate(IPublishedElement? owner, IPublishedPropertyType propertyType, object? source, bool preview)
+        => source;
+
+    public object? ConvertIntermediateToObject(IPublishedElement? owner, IPublishedPropertyType propertyType,
+        PropertyCacheLevel referenceCacheLevel, object? inter,
+        bool preview)
+    {
+        var defaultValue = new Models.KeyValuePair();
+
+        if (inter == null)
+        {
+            return defaultValue;
+        }
+
+        try
+        {
+            var pairValue = JsonConvert.DeserializeObject<List<Models.KeyValuePair>>(inter?.ToString() ?? "[]");
+            return pairValue;
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError(ex, ex.Message);
+        }
+
+        return defaultValue;
+    }
+}
