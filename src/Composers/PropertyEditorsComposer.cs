@@ -8,6 +8,7 @@ using Umbraco.Cms.Web.Common.ApplicationBuilder;
 using DormeTix.PropertyEditors.Editors.Dropdown;
 using DormeTix.PropertyEditors.Editors.KeyValuePair;
 using DormeTix.PropertyEditors.Editors.RadioList;
+using DormeTix.Core.Services;
 
 namespace DormeTix.PropertyEditors.Composers;
 
@@ -16,6 +17,7 @@ public class PropertyEditorsComposer : IComposer
     public void Compose(IUmbracoBuilder builder)
     {
         builder.Services.AddSingleton<IPackageManifestReader, DormeTixPropertyEditorsManifestReader>();
+        builder.Services.AddScoped<IDormeTixContentService, DormeTixContentService>();
 
         builder.PropertyValueConverters().Append<KeyValuePairPropertyValueConverter>();
         builder.PropertyValueConverters().Append<DropdownPropertyValueConverter>();

@@ -32,7 +32,7 @@ public class KeyValuePairPropertyValueConverter : IPropertyValueConverter, IDisc
         PropertyCacheLevel referenceCacheLevel, object? inter,
         bool preview)
     {
-        var defaultValue = new Models.KeyValuePair();
+        var defaultValue = new List<Models.KeyValuePair>();
 
         if (inter == null)
         {
