@@ -5,6 +5,7 @@ using Umbraco.Cms.Core.DependencyInjection;
 using Umbraco.Cms.Core.PropertyEditors;
 using Umbraco.Cms.Infrastructure.Manifest;
 using Umbraco.Cms.Web.Common.ApplicationBuilder;
+using Umbraco.Cms.Web.Common.Routing;
 using DormeTix.PropertyEditors.Editors.Dropdown;
 using DormeTix.PropertyEditors.Editors.KeyValuePair;
 using DormeTix.PropertyEditors.Editors.RadioList;
@@ -47,5 +48,9 @@ public class PropertyEditorsComposer : IComposer
                     })
                 });
         });
+
+        // The sprite's path ends in .svg: have Umbraco treat it as a page request, not a static file
+        builder.Services.Configure<UmbracoRequestOptions>(options =>
+            options.HandleAsServerSideRequest = request => request.Path.StartsWithSegments("/svg-sprite"));
     }
 }

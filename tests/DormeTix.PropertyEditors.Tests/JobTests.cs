@@ -1,5 +1,6 @@
 using System.Net;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using Umbraco.Cms.Core.Models.PublishedContent;
 using Umbraco.Cms.Core.Web;
@@ -58,5 +59,20 @@ public class JobTests(SiteFixture site)
 
         Assert.Equal(["Arrow Up", "check"], icons.Select(i => (string?)i!["name"]));
         Assert.All(icons, i => Assert.Equal("svg", (string?)i!["extension"]));
+    }
+
+    [Fact]
+    public async Task Job7_SpriteServesOneSymbolPerIconOfTheFolder()
+    {
+        var client = site.CreateClient();
+        var url = PublishedValue<string>("iconSprite")!;
+
+        var response = (await client.GetAsync(url)).EnsureSuccessStatusCode();
+
+        var sprite = await response.Content.ReadAsStringAsync();
+        Assert.Equal("image/svg+xml", response.Content.Headers.ContentType!.MediaType);
+        Assert.Contains($"<symbol id=\"{url.Split('#')[1]}\"", sprite);
+        Assert.Equal(2, Regex.Count(sprite, "<symbol "));
+        Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"/svg-sprite/1/{Guid.NewGuid()}.svg")).StatusCode);
     }
 }
