@@ -25,7 +25,9 @@ public class JobTests(SiteFixture site)
 
         var manifest = manifests.Single(m => (string?)m!["id"] == "DormeTix.PropertyEditors")!;
         Assert.Equal("1.0.0", (string?)manifest["version"]);
-        Assert.Equal("/App_Plugins/dormetix-propertyeditors/index.js", (string?)manifest["extensions"]![0]!["js"]);
+        var entryPoint = (string)manifest["extensions"]![0]!["js"]!;
+        Assert.Equal("/App_Plugins/dormetix-propertyeditors/index.js", entryPoint);
+        Assert.Contains("export const onInit", await site.CreateClient().GetStringAsync(entryPoint));
     }
 
     [Fact]
