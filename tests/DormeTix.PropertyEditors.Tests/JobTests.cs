@@ -3,6 +3,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Microsoft.Extensions.DependencyInjection;
 using Umbraco.Cms.Core.Models.PublishedContent;
+using Umbraco.Cms.Core.Services;
 using Umbraco.Cms.Core.Web;
 using Umbraco.Extensions;
 using Xunit;
@@ -51,6 +52,18 @@ public class JobTests(SiteFixture site)
             PublishedValue<string>("icon"));
         Assert.Matches($@"^/svg-sprite/\d+/{site.IconFolderKey}\.svg#arrow-up$", PublishedValue<string>("iconSprite"));
         Assert.Matches(@"^/media/\w+/arrow-up\.svg$", PublishedValue<string>("iconUrl"));
+        Assert.Null(PublishedValue<string>("brokenIcon"));
+
+        int arrowUpId;
+        using (var context = site.Services.GetRequiredService<IUmbracoContextFactory>().EnsureUmbracoContext())
+        {
+            var contentCache = context.UmbracoContext.Content!;
+            Assert.All(contentCache.GetById(site.EmptyItemKey)!.Properties, p => Assert.False(p.HasValue()));
+            arrowUpId = int.Parse(contentCache.GetById(site.HomeKey)!.GetProperty("icon")!.GetSourceValue()!.ToString()!);
+        }
+        site.SaveIcon(site.Services.GetRequiredService<IMediaService>().GetById(arrowUpId)!,
+            """<svg xmlns="http://www.w3.org/2000/svg" viewBox="0 0 24 24"><path fill="#0000FF" d="M12 4l8 8H4z"/></svg>""");
+        Assert.Contains("fill=\"#00f\"", PublishedValue<string>("icon"));
     }
 
     [Fact]
@@ -76,5 +89,6 @@ public class JobTests(SiteFixture site)
         Assert.Contains($"<symbol id=\"{url.Split('#')[1]}\"", sprite);
         Assert.Equal(2, Regex.Count(sprite, "<symbol "));
         Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"/svg-sprite/1/{Guid.NewGuid()}.svg")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"/svg-sprite/1/{site.BrokenFolderKey}.svg")).StatusCode);
     }
 }

@@ -66,9 +66,10 @@ public class SvgUtilsRuleTests
               <path opacity="0" d="M2 2"/>
               <rect style="opacity: 0" />
               <path fill="#AABBCC" stroke="#123456" d="M3 3"/>
+              <path style="fill-opacity:0;stroke:#000" d="M4 4"/>
             </svg>
             """);
 
-        Assert.Equal("""<?xml version="1.0" encoding="utf-16"?><svg xmlns="http://www.w3.org/2000/svg"><path fill="#abc" stroke="#123456" d="M3 3" /></svg>""", svg);
+        Assert.Equal("""<?xml version="1.0" encoding="utf-16"?><svg xmlns="http://www.w3.org/2000/svg"><path fill="#abc" stroke="#123456" d="M3 3" /><path style="fill-opacity:0;stroke:#000" d="M4 4" /></svg>""", svg);
     }
 }

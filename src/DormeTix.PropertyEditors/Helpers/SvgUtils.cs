@@ -184,7 +184,7 @@ public static class SvgUtils
             }
 
             // Also check for opacity: 0
-            if (Regex.IsMatch(style, @"opacity\s*:\s*0(\.0*)?(?![\d.])"))
+            if (Regex.IsMatch(style, @"(?<![\w-])opacity\s*:\s*0(\.0*)?(?![\d.])"))
             {
                 return true;
             }

@@ -85,7 +85,14 @@ public class SvgSpriteController(
                         fileStream.Position = 0;
                         using var reader = new StreamReader(fileStream, Encoding.UTF8);
                         var contents = reader.ReadToEnd();
-                        mediaItemsSvg.Add(ProcessSymbol(name, contents));
+                        try
+                        {
+                            mediaItemsSvg.Add(ProcessSymbol(name, contents));
+                        }
+                        catch (ArgumentException)
+                        {
+                            // Not a valid SVG: leave it out of the sprite rather than fail the whole folder
+                        }
                     }
                 }
             }

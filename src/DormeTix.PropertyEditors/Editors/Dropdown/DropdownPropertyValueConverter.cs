@@ -12,7 +12,7 @@ public class DropdownPropertyValueConverter : IPropertyValueConverter, IDiscover
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(string);
 
-    public bool? IsValue(object? value, PropertyValueLevel level) => true;
+    public bool? IsValue(object? value, PropertyValueLevel level) => !string.IsNullOrWhiteSpace(value?.ToString());
     public PropertyCacheLevel GetPropertyCacheLevel(IPublishedPropertyType propertyType) =>
         PropertyCacheLevel.Element;
 

@@ -21,7 +21,7 @@ public class KeyValuePairPropertyValueConverter : IPropertyValueConverter, IDisc
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(List<Models.KeyValuePair>);
 
-    public bool? IsValue(object? value, PropertyValueLevel level) => true;
+    public bool? IsValue(object? value, PropertyValueLevel level) => !string.IsNullOrWhiteSpace(value?.ToString());
     public PropertyCacheLevel GetPropertyCacheLevel(IPublishedPropertyType propertyType) =>
         PropertyCacheLevel.Element;
 

@@ -1,5 +1,6 @@
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml;
 using Umbraco.Cms.Core.Composing;
 using Umbraco.Cms.Core.IO;
 using Umbraco.Cms.Core.Models.PublishedContent;
@@ -28,9 +29,9 @@ public class SvgIconPickerPropertyValueConverter : IPropertyValueConverter, IDis
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(string);
 
-    public bool? IsValue(object? value, PropertyValueLevel level) => true;
+    public bool? IsValue(object? value, PropertyValueLevel level) => !string.IsNullOrWhiteSpace(value?.ToString());
     public PropertyCacheLevel GetPropertyCacheLevel(IPublishedPropertyType propertyType) =>
-        PropertyCacheLevel.Element;
+        PropertyCacheLevel.Elements;
 
     public object? ConvertSourceToIntermediate(IPublishedElement? owner, IPublishedPropertyType propertyType, object? source, bool preview)
         => source;
@@ -98,7 +99,15 @@ public class SvgIconPickerPropertyValueConverter : IPropertyValueConverter, IDis
             var fileStream = _mediaFileManager.FileSystem.OpenFile(umbracoFile);
             fileStream.Position = 0;
             using var reader = new StreamReader(fileStream, Encoding.UTF8);
-            result = SvgUtils.MinifySvg(reader.ReadToEnd());
+            try
+            {
+                result = SvgUtils.MinifySvg(reader.ReadToEnd());
+            }
+            catch (XmlException)
+            {
+                // Not well-formed SVG: no value rather than a broken page
+                return null;
+            }
         }
         else
         {
