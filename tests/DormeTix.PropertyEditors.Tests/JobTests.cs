@@ -54,14 +54,11 @@ public class JobTests(SiteFixture site)
         Assert.Matches(@"^/media/\w+/arrow-up\.svg$", PublishedValue<string>("iconUrl"));
         Assert.Null(PublishedValue<string>("brokenIcon"));
 
-        int arrowUpId;
         using (var context = site.Services.GetRequiredService<IUmbracoContextFactory>().EnsureUmbracoContext())
         {
-            var contentCache = context.UmbracoContext.Content!;
-            Assert.All(contentCache.GetById(site.EmptyItemKey)!.Properties, p => Assert.False(p.HasValue()));
-            arrowUpId = int.Parse(contentCache.GetById(site.HomeKey)!.GetProperty("icon")!.GetSourceValue()!.ToString()!);
+            Assert.All(context.UmbracoContext.Content!.GetById(site.EmptyItemKey)!.Properties, p => Assert.False(p.HasValue()));
         }
-        site.SaveIcon(site.Services.GetRequiredService<IMediaService>().GetById(arrowUpId)!,
+        site.SaveIcon(site.Services.GetRequiredService<IMediaService>().GetById(site.ArrowUpId)!,
             """<svg xmlns="http://www.w3.org/2000/svg" viewBox="0 0 24 24"><path fill="#0000FF" d="M12 4l8 8H4z"/></svg>""");
         Assert.Contains("fill=\"#00f\"", PublishedValue<string>("icon"));
     }
