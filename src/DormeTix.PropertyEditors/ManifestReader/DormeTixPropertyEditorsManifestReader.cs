@@ -14,13 +14,13 @@ public class DormeTixPropertyEditorsManifestReader : IPackageManifestReader
     {
         List<object> extensions =
         [
-            new { type = "backofficeEntryPoint", alias = "DormeTix.PropertyEditors.EntryPoint", name = "DormeTix PropertyEditors EntryPoint", js = "/App_Plugins/dormetix-propertyeditors/index.js" }
+            new { type = "backofficeEntryPoint", alias = $"{DormeTixPropertyEditorConstants.ManifestAliasPrefix}EntryPoint", name = $"{DormeTixPropertyEditorConstants.ManifestNamePrefix}EntryPoint", js = $"{DormeTixPropertyEditorConstants.PackagePathRoot}index.js" }
         ];
 
         var manifest = new PackageManifest
         {
-            Id = "DormeTix.PropertyEditors",
-            Name = "DormeTix PropertyEditors",
+            Id = DormeTixPropertyEditorConstants.ProjectNamespace,
+            Name = DormeTixPropertyEditorConstants.ProjectName,
             Version = DormeTixPropertyEditorsVersion.SemanticVersion?.ToSemanticStringWithoutBuild() ?? "0.0.0",
             AllowTelemetry = true,
             Extensions = extensions.ToArray()

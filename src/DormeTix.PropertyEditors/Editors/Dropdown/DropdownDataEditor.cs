@@ -3,7 +3,7 @@ using Umbraco.Cms.Core.PropertyEditors;
 namespace DormeTix.PropertyEditors.Editors.Dropdown;
 
 [DataEditor(
-    "DormeTix.Dropdown",
+    DormeTixPropertyEditorConstants.PropertyEditorAliases.Dropdown,
     ValueType = "STRING",
     ValueEditorIsReusable = true)]
 public class DropdownDataEditor(IDataValueEditorFactory dataValueEditorFactory)

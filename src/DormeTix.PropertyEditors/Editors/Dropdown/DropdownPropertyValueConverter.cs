@@ -7,7 +7,7 @@ namespace DormeTix.PropertyEditors.Editors.Dropdown;
 public class DropdownPropertyValueConverter : IPropertyValueConverter, IDiscoverable
 {
     public bool IsConverter(IPublishedPropertyType propertyType)
-        => propertyType.EditorAlias.Equals("DormeTix.Dropdown");
+        => propertyType.EditorAlias.Equals(DormeTixPropertyEditorConstants.PropertyEditorAliases.Dropdown);
 
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(string);

@@ -3,7 +3,7 @@ using Umbraco.Cms.Core.PropertyEditors;
 namespace DormeTix.PropertyEditors.Editors.KeyValuePair;
 
 [DataEditor(
-    "DormeTix.KeyValuePair",
+    DormeTixPropertyEditorConstants.PropertyEditorAliases.KeyValuePair,
     ValueType = "JSON",
     ValueEditorIsReusable = true)]
 public class KeyValuePairDataEditor(IDataValueEditorFactory dataValueEditorFactory)

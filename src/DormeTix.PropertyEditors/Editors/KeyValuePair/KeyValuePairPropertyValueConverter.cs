@@ -16,7 +16,7 @@ public class KeyValuePairPropertyValueConverter : IPropertyValueConverter, IDisc
     }
 
     public bool IsConverter(IPublishedPropertyType propertyType)
-        => propertyType.EditorAlias.Equals("DormeTix.KeyValuePair");
+        => propertyType.EditorAlias.Equals(DormeTixPropertyEditorConstants.PropertyEditorAliases.KeyValuePair);
 
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(List<Models.KeyValuePair>);

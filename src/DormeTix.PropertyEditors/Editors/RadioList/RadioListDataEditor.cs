@@ -3,7 +3,7 @@ using Umbraco.Cms.Core.PropertyEditors;
 namespace DormeTix.PropertyEditors.Editors.RadioList;
 
 [DataEditor(
-    "DormeTix.RadioList",
+    DormeTixPropertyEditorConstants.PropertyEditorAliases.RadioList,
     ValueType = "STRING",
     ValueEditorIsReusable = true)]
 public class RadioListDataEditor(IDataValueEditorFactory dataValueEditorFactory)

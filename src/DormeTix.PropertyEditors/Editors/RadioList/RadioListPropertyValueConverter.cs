@@ -7,7 +7,7 @@ namespace DormeTix.PropertyEditors.Editors.RadioList;
 public class RadioListPropertyValueConverter : IPropertyValueConverter, IDiscoverable
 {
     public bool IsConverter(IPublishedPropertyType propertyType)
-        => propertyType.EditorAlias.Equals("DormeTix.RadioList");
+        => propertyType.EditorAlias.Equals(DormeTixPropertyEditorConstants.PropertyEditorAliases.RadioList);
 
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(string);

@@ -3,7 +3,7 @@ using Umbraco.Cms.Core.PropertyEditors;
 namespace DormeTix.PropertyEditors.Editors.SvgIconPicker;
 
 [DataEditor(
-    "DormeTix.SvgIconPicker",
+    DormeTixPropertyEditorConstants.PropertyEditorAliases.SvgIconPicker,
     ValueType = "STRING",
     ValueEditorIsReusable = true)]
 public class SvgIconPicker(IDataValueEditorFactory dataValueEditorFactory)

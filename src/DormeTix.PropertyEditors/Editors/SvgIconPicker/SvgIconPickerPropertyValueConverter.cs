@@ -24,7 +24,7 @@ public class SvgIconPickerPropertyValueConverter : IPropertyValueConverter, IDis
     }
 
     public bool IsConverter(IPublishedPropertyType propertyType)
-        => propertyType.EditorAlias.Equals("DormeTix.SvgIconPicker");
+        => propertyType.EditorAlias.Equals(DormeTixPropertyEditorConstants.PropertyEditorAliases.SvgIconPicker);
 
     public Type GetPropertyValueType(IPublishedPropertyType propertyType)
         => typeof(string);
