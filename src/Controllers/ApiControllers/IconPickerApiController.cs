@@ -48,8 +48,8 @@ namespace DormeTix.PropertyEditors.Controllers.ApiControllers
                 Key = icon.Key,
                 Name = icon.Name ?? string.Empty,
                 File = icon.GetValue<string>(Constants.Conventions.Media.File) ?? string.Empty,
-                Extension = icon.GetValue<string>("umbracoExtension") ?? string.Empty,
-                Size = icon.GetValue<string>("umbracoBytes") ?? string.Empty
+                Extension = icon.GetValue<string>(Constants.Conventions.Media.Extension) ?? string.Empty,
+                Size = icon.GetValue<string>(Constants.Conventions.Media.Bytes) ?? string.Empty
             }));
         }
     }

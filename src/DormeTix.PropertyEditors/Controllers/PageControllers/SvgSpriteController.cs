@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.AspNetCore.Mvc.ViewEngines;
 using Microsoft.Extensions.Logging;
+using Umbraco.Cms.Core;
 using Umbraco.Cms.Core.IO;
 using Umbraco.Cms.Core.Models.PublishedContent;
 using Umbraco.Cms.Core.Web;
@@ -77,7 +78,7 @@ public class SvgSpriteController(
                             .ToLowerInvariant();
 
                     // Get file contents from umbracoFile property
-                    var umbracoFile = mediaItem.Value<string>("umbracoFile");
+                    var umbracoFile = mediaItem.Value<string>(Constants.Conventions.Media.File);
 
                     if (umbracoFile != null && mediaFileManager.FileSystem.FileExists(umbracoFile))
                     {

@@ -1,6 +1,7 @@
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
+using Umbraco.Cms.Core;
 using Umbraco.Cms.Core.Composing;
 using Umbraco.Cms.Core.IO;
 using Umbraco.Cms.Core.Models.PublishedContent;
@@ -91,7 +92,7 @@ public class SvgIconPickerPropertyValueConverter : IPropertyValueConverter, IDis
 
     private string? FileContents(IPublishedContent mediaItem)
     {
-        var umbracoFile = mediaItem.Value<string>("umbracoFile");
+        var umbracoFile = mediaItem.Value<string>(Constants.Conventions.Media.File);
         string? result;
         // Get file contents from umbracoFile property
         if (umbracoFile != null && _mediaFileManager.FileSystem.FileExists(umbracoFile))
