@@ -40,7 +40,7 @@ namespace DormeTix.PropertyEditors.Controllers.ApiControllers
                 return Ok(icons);
             }
 
-            var relevantIcons = _mediaService.GetPagedChildren(folder.Id, 0, 300, out long totalRecords).ToList();
+            var relevantIcons = _mediaService.GetPagedChildren(folder.Id, 0, 300, out _).ToList();
 
             return Ok(relevantIcons.Select(icon => new DormeTixSvgIcon
             {

@@ -20,16 +20,14 @@ public class SvgSpriteController(
     ILogger<UmbracoPageController> logger,
     ICompositeViewEngine compositeViewEngine,
     IScopeProvider scopeProvider,
-    IUmbracoContextFactory umbracoContext, IDormeTixContentService dormeTixContentService,
+    IUmbracoContextFactory umbracoContextFactory, IDormeTixContentService dormeTixContentService,
     MediaFileManager mediaFileManager)
     : UmbracoPageController(logger, compositeViewEngine), IVirtualPageController
 {
-    private readonly IUmbracoContextFactory _umbracoContext = umbracoContext;
-
     public IPublishedContent? FindContent(ActionExecutingContext actionExecutingContext)
     {
         using var scope = scopeProvider.CreateScope(autoComplete: true);
-        using (_umbracoContext.EnsureUmbracoContext())
+        using (umbracoContextFactory.EnsureUmbracoContext())
         {
             var id = Guid.Empty;
             if (actionExecutingContext.ActionArguments.ContainsKey("mediaFolderId"))
@@ -50,7 +48,7 @@ public class SvgSpriteController(
     public IActionResult Index(Guid mediaFolderId)
     {
         using var scope = scopeProvider.CreateScope(autoComplete: true);
-        using (var contextReference = _umbracoContext.EnsureUmbracoContext())
+        using (var contextReference = umbracoContextFactory.EnsureUmbracoContext())
         {
             var mediaFolderItem = contextReference.UmbracoContext.Media.GetById(mediaFolderId);
             if (mediaFolderItem is null)

@@ -41,8 +41,7 @@ public class KeyValuePairPropertyValueConverter : IPropertyValueConverter, IDisc
 
         try
         {
-            var pairValue = JsonConvert.DeserializeObject<List<Models.KeyValuePair>>(inter?.ToString() ?? "[]");
-            return pairValue;
+            return JsonConvert.DeserializeObject<List<Models.KeyValuePair>>(inter.ToString() ?? "[]");
         }
         catch (Exception ex)
         {

@@ -133,10 +133,10 @@ public class SvgIconPickerPropertyValueConverter : IPropertyValueConverter, IDis
                 .ToLowerInvariant();
 
         var folderUpdatedAtString = parent.Id.ToString();
-        var folderUpdatedAt = parent.Children()?.OrderByDescending(x => x.UpdateDate).FirstOrDefault();
-        if (folderUpdatedAt is not null)
+        var lastUpdatedChild = parent.Children()?.OrderByDescending(x => x.UpdateDate).FirstOrDefault();
+        if (lastUpdatedChild is not null)
         {
-            folderUpdatedAtString = ToUnixTime(folderUpdatedAt.UpdateDate);
+            folderUpdatedAtString = ToUnixTime(lastUpdatedChild.UpdateDate);
         }
 
         return $"/svg-sprite/{folderUpdatedAtString}/{parent.Key}.svg#{mediaItemName}";
